@@ -122,7 +122,7 @@ public class DiceTests : Play
         var body = Named("TableDice").GetComponent<Rigidbody>();
         Click();
         Assert.Equal(new Vector3(0, 10, 0), body.velocity);
-        Named("Player").transform.localEulerAngles = Vector3.zero;
+        Named("Player").transform.localEulerAngles = new Vector3(0, 180, 0);
         Click();
         Assert.Equal(new Vector3(0, 10, 0), body.velocity);
     }

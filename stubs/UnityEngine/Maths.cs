@@ -132,10 +132,10 @@ public struct Color
     public override string ToString() => FormattableString.Invariant($"RGBA({r:0.000}, {g:0.000}, {b:0.000}, {a:0.000})");
 }
 
+/// <summary>Only built: the overlay covers the whole screen, and nothing reads the rect back.</summary>
 public struct Rect
 {
-    public float x, y, width, height;
-    public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
+    public Rect(float x, float y, float width, float height) { }
 }
 
 public struct Ray
