@@ -15,7 +15,7 @@ public class DiceBehaviour : MonoBehaviour {
         {
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            Debug.Log("Ray direction " + (ray.direction = ray.direction));
+            Debug.Log("Ray direction " + ray.direction);
 
             if (Physics.Raycast(ray, out hit, 1000.0f) && hit.transform != null && hit.transform.gameObject.Equals(gameObject)) {
                 Debug.Log("Click me");
