@@ -66,7 +66,7 @@ public class FadingSequence : MonoBehaviour
         }
         else
         {
-            alphaValue += (((Time.deltaTime / tweenDuration)) * Mathf.Sign(targetValue - alphaValue));
+            alphaValue += Time.deltaTime / tweenDuration * Mathf.Sign(targetValue - alphaValue);
         }
     }
 
